@@ -259,10 +259,10 @@ namespace BridaVel.valriLix.eCukai.ServicePersistance
                 oTax.CukaiSemasa = (!string.IsNullOrEmpty(xmlDoc.SelectSingleNode("/mpsepang/cukaisms").InnerText)) ? Convert.ToDecimal(xmlDoc.SelectSingleNode("/mpsepang/cukaisms").InnerText) : 0.0M;
                 oTax.Mukim = xmlDoc.SelectSingleNode("/mpsepang/mukim").InnerText;
                 oTax.Tajuk = xmlDoc.SelectSingleNode("/mpsepang/tajuk").InnerText;
-                oTax.NilaiTaksiran = (!string.IsNullOrEmpty(xmlDoc.SelectSingleNode("/mpsepang/cukai/nt").InnerText)) ? Convert.ToDecimal(xmlDoc.SelectSingleNode("/mpsepang/cukai/nt").InnerText) : 0.0M;
-                oTax.CukaiSetahun = (!string.IsNullOrEmpty(xmlDoc.SelectSingleNode("/mpsepang/cukai/cukaisetahun").InnerText)) ? Convert.ToDecimal(xmlDoc.SelectSingleNode("/mpsepang/cukai/cukaisetahun").InnerText) : 0.0M;
-                oTax.CukaiSetahunLama = (!string.IsNullOrEmpty(xmlDoc.SelectSingleNode("/mpsepang/cukai/cukaisetahunlama").InnerText)) ? Convert.ToDecimal(xmlDoc.SelectSingleNode("/mpsepang/cukai/cukaisetahunlama").InnerText) : 0.0M;
-                oTax.CukaiCapping = (!string.IsNullOrEmpty(xmlDoc.SelectSingleNode("/mpsepang/cukai/cukaicapping").InnerText)) ? Convert.ToDecimal(xmlDoc.SelectSingleNode("/mpsepang/cukai/cukaicapping").InnerText) : 0.0M;
+                oTax.NilaiTaksiran = (!string.IsNullOrEmpty(xmlDoc.SelectSingleNode("/mpsepang/nt").InnerText)) ? Convert.ToDecimal(xmlDoc.SelectSingleNode("/mpsepang/nt").InnerText) : 0.0M;
+                oTax.CukaiSetahun = (!string.IsNullOrEmpty(xmlDoc.SelectSingleNode("/mpsepang/cukaisetahun").InnerText)) ? Convert.ToDecimal(xmlDoc.SelectSingleNode("/mpsepang/cukaisetahun").InnerText) : 0.0M;
+                oTax.CukaiSetahunLama = (!string.IsNullOrEmpty(xmlDoc.SelectSingleNode("/mpsepang/cukaisetahunlama").InnerText)) ? Convert.ToDecimal(xmlDoc.SelectSingleNode("/mpsepang/cukaisetahunlama").InnerText) : 0.0M;
+                oTax.CukaiCapping = (!string.IsNullOrEmpty(xmlDoc.SelectSingleNode("/mpsepang/cukaicapping").InnerText)) ? Convert.ToDecimal(xmlDoc.SelectSingleNode("/mpsepang/cukaicapping").InnerText) : 0.0M;
                 oTax.Pengurangan = oTax.CukaiSetahun - oTax.CukaiCapping;
                 return oTax;
             }
